@@ -31,10 +31,9 @@ public static class Scenes
         return camera;
     }
 
-    public static SpriteRenderer SpriteObject(string name, float width, float height, Transform parent = null)
+    public static SpriteRenderer SpriteObject(string name, float width, float height)
     {
         GameObject go = new GameObject(name);
-        go.transform.parent = parent;
         SpriteRenderer renderer = go.AddComponent<SpriteRenderer>();
         renderer.sprite = new Sprite(name, width, height);
         return renderer;

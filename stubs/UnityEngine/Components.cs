@@ -58,7 +58,7 @@ namespace UnityEngine
             if (!loaded.TryGetValue(path, out Sprite[] sprites))
             {
                 string folder = Path.Combine(AppContext.BaseDirectory, "Resources", path);
-                sprites = !Directory.Exists(folder) ? new Sprite[0] : Directory.GetFiles(folder, "*.png").OrderBy(f => f).Select(file =>
+                sprites = Directory.GetFiles(folder, "*.png").OrderBy(f => f).Select(file =>
                 {
                     byte[] header = File.ReadAllBytes(file);
                     int Read(int at) => header[at] << 24 | header[at + 1] << 16 | header[at + 2] << 8 | header[at + 3];

@@ -416,7 +416,8 @@ public class GameControl : MonoBehaviour
         if (File.Exists(Application.persistentDataPath + SaveFilePath))
         {
             BinaryFormatter bf = new BinaryFormatter();
-            FileStream file = File.Open(Application.persistentDataPath + SaveFilePath, FileMode.Open);
+            bf.Binder = new SaveBinder();
+            using FileStream file = File.Open(Application.persistentDataPath + SaveFilePath, FileMode.Open);
             Save save = (Save)bf.Deserialize(file);
             file.Close();
 

@@ -68,3 +68,16 @@ public class Save
         }
     }
 }
+
+/// <summary>
+/// The save file's reader builds a Save alone: any other type written in the file is refused.
+/// </summary>
+public class SaveBinder : System.Runtime.Serialization.SerializationBinder
+{
+    public override System.Type BindToType(string assemblyName, string typeName)
+    {
+        if (typeName == typeof(Save).FullName)
+            return typeof(Save);
+        throw new System.Runtime.Serialization.SerializationException("Type refusé dans la sauvegarde : " + typeName);
+    }
+}

@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 using Xunit;
@@ -167,6 +168,15 @@ public class GameTests
         using FileStream file = File.OpenRead(Application.persistentDataPath + ParameterControl.instance.GetSaveFilePath());
         Save save = (Save)new BinaryFormatter().Deserialize(file);
         Assert.Equal((200, 2, 1, 2, 1), (save.highScore[2], save.nbAdditionComputed[2], save.nbAdditionSuccess[2], save.nofGameOver[2], save.maxGoodAns[2]));
+    }
+
+    [Fact] // job 9: the save file is read back as a Save only
+    public void ASaveFileHoldingAnotherTypeIsRefused()
+    {
+        GameScene.Build(0, 2).Frame();
+        using (FileStream file = File.Create(Application.persistentDataPath + ParameterControl.instance.GetSaveFilePath()))
+            new BinaryFormatter().Serialize(file, new System.Collections.ArrayList());
+        Assert.Throws<SerializationException>(() => GameScene.Build(0, 2).Frame());
     }
 
     [Fact] // job 11, scene 1

@@ -23,7 +23,7 @@ public class GameTests
         return scene;
     }
 
-    [Fact] // jobs 1 and 2
+    [Fact]
     public void TheGameStartsThenTheCameraScrollsToZeroAndTheLayersGetTheirSpeed()
     {
         GameScene scene = GameScene.Build(0, 0);
@@ -43,7 +43,7 @@ public class GameTests
         Assert.Equal("Meilleur score : 0", game.highScoreText.text);
     }
 
-    [Fact] // job 3
+    [Fact]
     public void TheSpeedAfterAnAnswerDoublesTheLayersThenRestoresThem()
     {
         GameScene scene = AfterIntro();
@@ -57,7 +57,7 @@ public class GameTests
         Assert.Equal(speed, Velocity(layer), 4);
     }
 
-    [Fact] // job 4
+    [Fact]
     public void ATileOneWidthLeftOfZeroJumpsTwoWidthsAndShowsItsNextSprite()
     {
         GameScene scene = AfterIntro();
@@ -70,7 +70,7 @@ public class GameTests
         Assert.True(init.transform.position.x < -Width(init));
     }
 
-    [Fact] // job 5
+    [Fact]
     public void TheForegroundWrapPutsObstaclesBackAndStepsTheSpeed()
     {
         GameScene scene = AfterIntro();
@@ -100,7 +100,7 @@ public class GameTests
         Assert.Equal(speed * (float)System.Math.Pow(game.coeffSpeedByOperation, 6), game.scrollSpeedBackground, 4);
     }
 
-    [Fact] // job 6
+    [Fact]
     public void AfterGameOverLayer7ShowsTheSchoolThenEverythingStops()
     {
         GameScene scene = AfterIntro();
@@ -117,7 +117,7 @@ public class GameTests
         Assert.All(scene.Tiles, t => Assert.Equal(0, Velocity(t)));
     }
 
-    [Fact] // job 7
+    [Fact]
     public void ScoreLivesAndLevelAreShownAndTheScoreStopsAtGameOver()
     {
         GameScene.Build(0, 0).Frame();
@@ -135,7 +135,7 @@ public class GameTests
         Assert.Equal("Score : 100", game.scoreText.text);
     }
 
-    [Fact] // job 8
+    [Fact]
     public void AnswersAreCountedWithTheLongestRunOfEach()
     {
         GameScene scene = AfterIntro();
@@ -145,7 +145,7 @@ public class GameTests
             answers.GetNofGoodAnswersInARow(), answers.GetNofWrongAnswersInARow()));
     }
 
-    [Fact] // job 9
+    [Fact]
     public void GameOverShowsThePanelAndSavesTheStatsThatTheNextGameLoads()
     {
         GameScene.Build(0, 2).Frame();
@@ -170,7 +170,7 @@ public class GameTests
         Assert.Equal((200, 2, 1, 2, 1), (save.highScore[2], save.nbAdditionComputed[2], save.nbAdditionSuccess[2], save.nofGameOver[2], save.maxGoodAns[2]));
     }
 
-    [Fact] // job 9: the save file is read back as a Save only
+    [Fact]
     public void ASaveFileHoldingAnotherTypeIsRefused()
     {
         GameScene.Build(0, 2).Frame();
@@ -179,7 +179,7 @@ public class GameTests
         Assert.Throws<SerializationException>(() => GameScene.Build(0, 2).Frame());
     }
 
-    [Fact] // job 11, scene 1
+    [Fact]
     public void LivesAndScorePickTheChosenSkinsVehicleSprite()
     {
         GameScene scene = GameScene.Build(1, 0);

@@ -14,7 +14,7 @@ public class MenuTests
         return menu;
     }
 
-    [Fact] // job 11, scene 0
+    [Fact]
     public void TheMenuImageShowsTheChosenSkinsSpriteOfTheSameName()
     {
         MenuScene menu = Started(1);
@@ -23,7 +23,7 @@ public class MenuTests
         Assert.Equal("run_0", menu.Character.sprite.name);
     }
 
-    [Fact] // jobs 12 and 13
+    [Fact]
     public void ClicksPlayTheButtonAndTheGirlsShoutAndEnlargeTheEarth()
     {
         MenuScene menu = Started(1);
@@ -34,7 +34,7 @@ public class MenuTests
         Assert.Equal(new[] { "Enlarge" }, menu.Earth.GetComponent<Animator>().triggers);
     }
 
-    [Fact] // job 14
+    [Fact]
     public void SpriteTextTakesItsParentsLayerAndOrderAndIsEmptied()
     {
         MenuScene menu = Started(0);
@@ -44,7 +44,7 @@ public class MenuTests
         Assert.Equal("", menu.TitleText.text);
     }
 
-    [Fact] // job 15
+    [Fact]
     public void RescaleSpriteStretchesTheSpriteToTheView()
     {
         MenuScene menu = Started(0);
@@ -53,7 +53,7 @@ public class MenuTests
         Assert.Equal(10f, size.y * scale.y, 3);
     }
 
-    [Fact] // job 10
+    [Fact]
     public void ClassInfoGivesTheChosenLevelsParameters()
     {
         Started(0, 3);

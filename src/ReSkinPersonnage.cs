@@ -10,7 +10,7 @@ public class ReSkinPersonnage : MonoBehaviour
 {
 
     Image persoImage;
-    SpriteRenderer renderer_;
+    SpriteRenderer spriteRenderer;
     Sprite[][] subSprites;
 
 
@@ -18,21 +18,21 @@ public class ReSkinPersonnage : MonoBehaviour
     void Start()
     {
         persoImage = GetComponent<Image>();
-        renderer_ = GetComponent<SpriteRenderer>();
-        int nofclasses = PersoInfo.instance.GetNofSkins();
-        subSprites = new Sprite[nofclasses][];
+        spriteRenderer = GetComponent<SpriteRenderer>();
+        int nofSkins = PersoInfo.instance.GetNofSkins();
+        subSprites = new Sprite[nofSkins][];
 
-        for (int i = 0; i < nofclasses; i++)
+        for (int i = 0; i < nofSkins; i++)
         {
             // Slot i holds every sprite under that skin's folder. The chosen perso index must stay
-            // below nofclasses.
+            // below nofSkins.
             subSprites[i] = Resources.LoadAll<Sprite>("Sprites/Personnage/" + PersoInfo.instance.skinNameList[i]);
         }
     }
 
     void LateUpdate()
     {
-        int personnIndex = ParameterControl.instance.GetChoosenPersoIndex();
+        int persoIndex = ParameterControl.instance.GetChoosenPersoIndex();
         // Scene 0 skins the UI Image, and scene 1 skins the SpriteRenderer.
         if (SceneManager.GetActiveScene().buildIndex == 0)
         {
@@ -40,11 +40,11 @@ public class ReSkinPersonnage : MonoBehaviour
             foreach (SpriteRenderer child in listobject)
             {
                 string spriteName = persoImage.sprite.name;
-                Sprite foutupic = System.Array.Find(subSprites[personnIndex], (ContextMenuItemAttribute) => ContextMenuItemAttribute.name == spriteName);
+                Sprite skinSprite = System.Array.Find(subSprites[persoIndex], sprite => sprite.name == spriteName);
                 // If no sprite has that name, the current one is kept.
-                if (foutupic)
+                if (skinSprite)
                 {
-                    persoImage.sprite = foutupic;
+                    persoImage.sprite = skinSprite;
                 }
             }
         }
@@ -53,7 +53,7 @@ public class ReSkinPersonnage : MonoBehaviour
             SpriteRenderer[] listobject = GetComponentsInChildren<SpriteRenderer>();
             foreach (SpriteRenderer child in listobject)
             {
-                string spriteName = renderer_.sprite.name;
+                string spriteName = spriteRenderer.sprite.name;
                 // Lives pick the vehicle: 3 gives skate, 4 gives bike and 5 gives hover. Any other
                 // count keeps the plain run and jump names.
                 if (GameControl.instance.nombreVies == 3)
@@ -96,11 +96,11 @@ public class ReSkinPersonnage : MonoBehaviour
                 {
                     spriteName = spriteName.Replace("wood", "gold");
                 }
-                Sprite foutupic = System.Array.Find(subSprites[personnIndex], (ContextMenuItemAttribute) => ContextMenuItemAttribute.name == spriteName);
+                Sprite skinSprite = System.Array.Find(subSprites[persoIndex], sprite => sprite.name == spriteName);
 
-                if (foutupic)
+                if (skinSprite)
                 {
-                    renderer_.sprite = foutupic;
+                    spriteRenderer.sprite = skinSprite;
                 }
             }
             

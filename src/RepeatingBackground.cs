@@ -36,20 +36,20 @@ public class RepeatingBackground : MonoBehaviour
         float spriteWidth = spriteRenderer.sprite.bounds.size.x;
         float spriteHeight = spriteRenderer.sprite.bounds.size.y;
         // Find the camera's height and width
-        float orthoSize = Camera.main.orthographicSize * 2.0f;
+        float viewHeight = Camera.main.orthographicSize * 2.0f;
         // Visible world width is the full orthographic height times the screen aspect. For
         // example, orthographicSize 5 on 1920x1080 gives a height of 10 and a width of 10 / 1080 *
         // 1920 ≈ 17.78.
-        float ThisWidth = orthoSize / Screen.height * Screen.width;
+        float viewWidth = viewHeight / Screen.height * Screen.width;
         // Rescaling the object with both sprite and camera infos
-        Vector3 Position = transform.localScale;
+        Vector3 scale = transform.localScale;
         // Scale is rounded to 3 decimals, so a sprite 8 units wide gets 17.78 / 8 = 2.222, and the
         // covered width can differ slightly from the view.
-        Position.x = (float)(Math.Round((double)(ThisWidth / spriteWidth), 3));
-        transform.localScale = Position;
-        Position = transform.localScale;
-        Position.y = (float)(Math.Round((double)(orthoSize / spriteHeight), 3));
-        transform.localScale = Position;
+        scale.x = (float)Math.Round(viewWidth / spriteWidth, 3);
+        transform.localScale = scale;
+        scale = transform.localScale;
+        scale.y = (float)Math.Round(viewHeight / spriteHeight, 3);
+        transform.localScale = scale;
 
         // Save width of sprite after scale
         FinalWidthScale = transform.localScale;
@@ -102,11 +102,11 @@ public class RepeatingBackground : MonoBehaviour
         {
             // 1) Get number of obstacles in foreground
             int nbObs = 0;
-            Transform children;
+            Transform child;
             for (int i = 0; i < this.transform.childCount; i++)
             {
-                children = this.transform.GetChild(i);
-                if (children.tag == "Obstacle")
+                child = this.transform.GetChild(i);
+                if (child.tag == "Obstacle")
                 {
                     nbObs++;
                 }
@@ -121,15 +121,15 @@ public class RepeatingBackground : MonoBehaviour
             int nbObsList = 0;
             for (int i = 0; i < this.transform.childCount; i++)
             {
-                children = this.transform.GetChild(i);
-                if (children.tag == "Obstacle")
+                child = this.transform.GetChild(i);
+                if (child.tag == "Obstacle")
                 {
-                    childList[nbObsList] = children;
+                    childList[nbObsList] = child;
                     // The offset is stored relative to the parent, so obstacles moved by physics
                     // can be put back on each wrap.
-                    poslist[nbObsList] = children.position - this.transform.position;
-                    rotlist[nbObsList] = children.rotation;
-                    rgbdList[nbObsList] = children.GetComponent<Rigidbody>();
+                    poslist[nbObsList] = child.position - this.transform.position;
+                    rotlist[nbObsList] = child.rotation;
+                    rgbdList[nbObsList] = child.GetComponent<Rigidbody>();
                     nbObsList++;
                 }
             }

@@ -20,17 +20,17 @@ public class RescaleSprite : MonoBehaviour
         float spriteHeight = spriteRenderer.sprite.bounds.size.y;
 
         // Find the camera's height and width
-        float orthoSize = Camera.main.orthographicSize * 2.0f;
-        float ThisWidth = orthoSize / Screen.height * Screen.width;
+        float viewHeight = Camera.main.orthographicSize * 2.0f;
+        float viewWidth = viewHeight / Screen.height * Screen.width;
 
         // Rescaling the object with both sprite and camera infos
-        Vector3 Position = transform.localScale;
-        Position.x = ThisWidth / spriteWidth;
-        transform.localScale = Position;
+        Vector3 scale = transform.localScale;
+        scale.x = viewWidth / spriteWidth;
+        transform.localScale = scale;
 
-        Position = transform.localScale;
-        Position.y = orthoSize / spriteHeight;
-        transform.localScale = Position;
+        scale = transform.localScale;
+        scale.y = viewHeight / spriteHeight;
+        transform.localScale = scale;
 
     }
 }

@@ -11,7 +11,6 @@ public class SpriteText : MonoBehaviour
 		var parentRenderer = parent.GetComponent<Renderer> ();		// Ses components
 		var textRenderer = GetComponent<Renderer> ();
 		var textMesh = GetComponent<TextMesh> ();
-		var pos = parent.transform.position;
 
 		// Same layer and order as the parent sprite, so the text draws at its depth.
 		textRenderer.sortingLayerID = parentRenderer.sortingLayerID;	// On met en place les bonnes layers en entier (donc order)
